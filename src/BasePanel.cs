@@ -38,4 +38,15 @@ public class BasePanel : MonoBehaviour {
     protected virtual void OnButtonClick (GameObject sender) {
 
     }
+
+    /// <summary>
+    /// Buys No-Ads from the app store; once paid, no interstitial shows and both No-Ads buttons
+    /// are disabled.
+    /// </summary>
+    protected void BuyNoAds () {
+        AppStore.Purchase ("no_ads", () => {
+            Global.isNoAds = true;
+            GameControl.instance.SetNoAdsDisabled ();
+        });
+    }
 }

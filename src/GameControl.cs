@@ -54,7 +54,9 @@ public class GameControl : MonoBehaviour
     void Awake()
     {
         instance = this;
-
+        // The ad stand-in raises these when a video or an interstitial has been shown.
+        IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardByVideoAds;
+        IronSourceEvents.onInterstitialAdClosedEvent += ActionByInterstitial;
     }
 
     // Use this for initialization
@@ -719,7 +721,7 @@ public class GameControl : MonoBehaviour
     /// </summary>
     public void RewardByVideoAds()
     {
-        if (Global.rewardType == RewardType.Continue)
+        if (Global.rewardType == RewardType.Revive)
         {
             ContinueGame();
         }
