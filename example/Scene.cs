@@ -85,9 +85,10 @@ public static class Scene
         // that coins bounce on Ground while special saws, which pass through it, stop on Ground2.
         Box(Add("Ground", null, 0, -10, "Ground"), 30, 2);
         Box(Add("Ground2", null, 0, -10.5f, "Ground2"), 30, 2);
-        // The borders' inner edges are the edges of the zoomed-out view, 12.42 wide.
-        Box(Add("Border_Left", null, -7.21f, 0, "Border"), 2, 22.08f);
-        Box(Add("Border_Right", null, 7.21f, 0, "Border"), 2, 22.08f);
+        // The borders' inner edges are the edges of the zoomed-out view, 12.42 wide. They reach
+        // well above it, since a coin taken again from the pool keeps its velocity and may rise.
+        Box(Add("Border_Left", null, -7.21f, 0, "Border"), 2, 60);
+        Box(Add("Border_Right", null, 7.21f, 0, "Border"), 2, 60);
 
         GameObject players = Add("Players", null);
         player01 = AddCharacter(players, "Player01", PlayerType.PLAYER01, -0.5f);

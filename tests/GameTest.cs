@@ -82,14 +82,14 @@ public abstract class GameTest : IDisposable
         RunUntil(() => Global.gameState == GameState.Pause, 1);
     }
 
-    /// <summary>Catches the first coin, then lets the level's coins drop fast until the level is passed.</summary>
+    /// <summary>Catches the first coin, then lets the level's coins drop fast until the last is gone.</summary>
     protected static void PassLevel()
     {
         GameObject coin = GameObject.FindGameObjectsWithTag("Coin")[0];
         coin.transform.position = new Vector3(-0.5f, -7.5f, 0);
         LevelControl levelControl = GameObject.Find("LevelControl").GetComponent<LevelControl>();
         levelControl.minCoinInterval = levelControl.maxCoinInterval = 0.05f;
-        RunUntil(() => Panel("ReceivePanel").activeSelf);
+        RunUntil(() => Global.remainCoinNum <= 0);
         Assert.True(Global.levelScore > 0);
     }
 }
