@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +14,8 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    static readonly FieldInfo[] globals = typeof(Global).GetFields(BindingFlags.Public | BindingFlags.Static);
+    static readonly object[] firstValues = globals.Select(f => f.GetValue(null)).ToArray();
     readonly TextWriter console = Console.Out;
     readonly string prefs = Path.GetTempFileName();
     protected readonly StringWriter output = new StringWriter();
@@ -33,7 +36,8 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts the game as a new process would: the statics that carry over are reset.</summary>
     protected void Launch()
     {
-        typeof(Global).TypeInitializer.Invoke(null, null);
+        for (int i = 0; i < globals.Length; i++)
+            globals[i].SetValue(null, firstValues[i]);
         typeof(ObjectPool).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         IronSourceEvents.onRewardedVideoAdRewardedEvent = null;
         IronSourceEvents.onInterstitialAdClosedEvent = null;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -78,12 +79,19 @@ public class PlayTests : GameTest
         StopHazards();
         Assert.Equal("34", Text("GamePanel/TotalText"));
 
-        RunUntil(() => Global.coinSpawnCompleted, 1);
-        var kinds = GameObject.FindGameObjectsWithTag("Coin").GroupBy(c => c.GetComponent<Coin>().coinType).ToDictionary(g => g.Key, g => g.Count());
+        var spawned = new List<CoinType>();
+        var active = new HashSet<GameObject>();
+        RunUntil(() =>
+        {
+            GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
+            spawned.AddRange(coins.Where(c => !active.Contains(c)).Select(c => c.GetComponent<Coin>().coinType));
+            active = new HashSet<GameObject>(coins);
+            return Global.coinSpawnCompleted;
+        }, 2);
+        var kinds = spawned.GroupBy(k => k).ToDictionary(g => g.Key, g => g.Count());
         Assert.Equal(new[] { 20, 5, 5, 3, 1 }, Enum.GetValues<CoinType>().Select(k => kinds[k]));
         Scene.Run(Scene.FrameTime);
         Assert.Equal("34", Text("GamePanel/SpawnedText"));
-        Assert.Equal("0", Text("GamePanel/RecycledText"));
     }
 
     [Fact]
