@@ -66,7 +66,7 @@ public static class Scene
 
     static void BuildWorld()
     {
-        GameObject camera = Add("Main Camera", null, 0, -2.7f, "MainCamera");
+        GameObject camera = Add("Main Camera", null, 0, 0, "MainCamera");
         camera.transform.localPosition = new Vector3(0, -2.7f, -1);
         camera.AddComponent<Camera>().orthographicSize = 7.2f;
         camera.AddComponent<CameraControl>();
@@ -126,7 +126,7 @@ public static class Scene
         GameObject setting = Add("SettingPanel", canvas, 0, 0, "Untagged", false);
         setting.AddComponent<SettingPanel>();
         Buttons(setting, "Button_Sound", "Button_Music", "Button_Shake", "Button_Close");
-        Texts(setting, "Button_Sound/Text", "Button_Music/Text", "Button_Shake/Text");
+        Texts(setting, "Button_Sound/Sound_Text", "Button_Music/Music_Text", "Button_Shake/Shake_Text");
 
         GameObject shop = Add("ShopPanel", canvas, 0, 0, "Untagged", false);
         shop.AddComponent<ShopPanel>();

@@ -54,7 +54,8 @@ public class GameControl : MonoBehaviour
     void Awake()
     {
         instance = this;
-        // The ad stand-in raises these when a video or an interstitial has been shown.
+        // The ad SDK raises these when a rewarded video has been watched and when an
+        // interstitial closes.
         IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardByVideoAds;
         IronSourceEvents.onInterstitialAdClosedEvent += ActionByInterstitial;
     }

@@ -172,7 +172,6 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get => new Quaternion(0, 0, (float)Math.Sin(angle * Math.PI / 360), (float)Math.Cos(angle * Math.PI / 360));
             set => angle = Wrap(Math.Atan2(value.z, value.w) * 360 / Math.PI);
         }
 

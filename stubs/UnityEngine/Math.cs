@@ -21,7 +21,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -37,7 +36,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : new Vector3(0, 0, 0);
 
@@ -67,8 +65,6 @@ namespace UnityEngine
             float length = a.magnitude + (b.magnitude - a.magnitude) * t;
             return new Vector3((float)Math.Cos(from + turn) * length, (float)Math.Sin(from + turn) * length, 0);
         }
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
