@@ -25,6 +25,8 @@ public static class Program
             {
                 if (!Scene.Tap(words[1]))
                     Console.WriteLine("no active button " + words[1]);
+                // One frame passes before the screen shows the tap's effect.
+                Scene.Run(Scene.FrameTime);
             }
             else if ((words[0] == "hold" || words[0] == "wait") && words.Length == 2
                 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
