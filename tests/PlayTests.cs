@@ -143,7 +143,10 @@ public class PlayTests : GameTest
         PassLevel();
         Assert.Contains("[umeng] finish Level-1", output.ToString());
         Assert.Equal(GameState.Pause, Global.gameState);
-        Assert.NotNull(GameObject.Find("Firework"));
+        GameControl gameControl = Scene.canvas.GetComponent<GameControl>();
+        Assert.Equal(-4.71f, Field<GameObject>(gameControl, "fireLeft").transform.position.x, 3);
+        Assert.Equal(4.71f, Field<GameObject>(gameControl, "fireRight").transform.position.x, 3);
+        Assert.True(Field<GameObject>(gameControl, "fireLeft").activeSelf && Field<GameObject>(gameControl, "fireRight").activeSelf);
         Assert.False(Panel("ReceivePanel").activeSelf);
 
         Scene.Run(3);

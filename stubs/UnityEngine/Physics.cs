@@ -84,14 +84,17 @@ namespace UnityEngine
                     if (overlapX <= 0 || overlapY <= 0)
                         continue;
                     var key = (Math.Min(a.id, b.id), Math.Max(a.id, b.id));
-                    if (contacts.Contains(key) || a.isTrigger || b.isTrigger)
+                    // A pair that still overlaps since the last step has already had its message.
+                    if (contacts.Contains(key))
                     {
                         touching.Add(key);
-                        if (!contacts.Contains(key))
-                        {
-                            Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
-                            Engine.Send(b.gameObject, "OnTriggerEnter2D", a);
-                        }
+                        continue;
+                    }
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        touching.Add(key);
+                        Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
+                        Engine.Send(b.gameObject, "OnTriggerEnter2D", a);
                         continue;
                     }
                     // The contact point is the middle of the overlapping area.
