@@ -736,6 +736,7 @@ public class GameControl : MonoBehaviour
             Invoke("RecycleCoinRewards", 0.5f);
 
             Global.totalScore += (Global.levelScore * 2);
+            LoadSaveControl.SaveData("TotalScore", Global.totalScore);
             Global.levelScore = 0;
 
             SetLevelText();
@@ -754,6 +755,7 @@ public class GameControl : MonoBehaviour
             Global.level = Global.level + 1;
 
             Global.totalScore += Global.levelScore;
+            LoadSaveControl.SaveData("TotalScore", Global.totalScore);
 
             Global.levelScore = 0;
 

@@ -227,7 +227,7 @@ public class LoseTests : GameTest
         Assert.Null(GameObject.Find("Coin_Rewards"));
 
         Assert.True(Scene.Tap("Button_Receive"));
-        Assert.True(Scene.Tap("Button_Next"));
+        Launch();
         Assert.Equal(totalScore + 2 * levelScore, Global.totalScore);
     }
 

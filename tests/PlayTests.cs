@@ -171,7 +171,7 @@ public class PlayTests : GameTest
         int bestScore = Global.bestScore;
         Launch();
         Assert.Equal(bestScore, Global.bestScore);
-        Assert.Equal(25, Global.totalScore);
+        Assert.Equal(25 + levelScore, Global.totalScore);
     }
 
     [Fact]

@@ -78,7 +78,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game", "PlayerPrefs.txt");
+        static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Game", "PlayerPrefs.txt");
         static Dictionary<string, object> values;
 
         /// <summary>The file the values are kept in.</summary>
