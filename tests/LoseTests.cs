@@ -227,7 +227,8 @@ public class LoseTests : GameTest
         Assert.Null(GameObject.Find("Coin_Rewards"));
 
         Assert.True(Scene.Tap("Button_Receive"));
-        Launch();
+        Assert.Equal(totalScore + 2 * levelScore, PlayerPrefs.GetInt("TotalScore"));
+        Assert.True(Scene.Tap("Button_Next"));
         Assert.Equal(totalScore + 2 * levelScore, Global.totalScore);
     }
 
