@@ -102,7 +102,7 @@ public class Coin : MonoBehaviour
         // The coin spawns 0.8 below the top edge and at least 0.8 in from either side.
         positionY = Global.screenHeight/2-0.8f;
         //随机碰撞次数
-        UnityEngine.Random.InitState((int)(System.DateTime.Now.Ticks));
+        UnityEngine.Random.InitState(Guid.NewGuid().GetHashCode());
         // Integer Range excludes its maximum, hence the +1. With 5 and 8, the count is 5 to 8
         // inclusive.
         collisionTimes=UnityEngine.Random.Range(minCollisionTimes, maxCollisionTimes+1);
@@ -180,14 +180,14 @@ public class Coin : MonoBehaviour
             // motion physics gives them.
             isCollidedGround = true;
             //碰撞地板时的粒子效果
-            Quaternion initSelfRotation = new Quaternion(0, 0, 0, 0);
+            Quaternion initSelfRotation = Quaternion.identity;
             // The burst appears at the first contact point and is recycled 0.6 s later through
             // Invoke.
             coinCollide=ObjectPool.GetInstance().GetObj("Coin_Collide", coll.contacts[0].point, initSelfRotation);
             Invoke("RecycleCoinCollide",0.6f);
 
             //首次碰撞地板时，产生水平方向的反弹
-            UnityEngine.Random.InitState((int)(System.DateTime.Now.Ticks));
+            UnityEngine.Random.InitState(Guid.NewGuid().GetHashCode());
             // The impulse size lies between minXForce and maxXForce, 25 to 40 by default. Range(0,
             // 2) returns 0 or 1, which picks the direction.
             float xForce = UnityEngine.Random.Range(minXForce, maxXForce);

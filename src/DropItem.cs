@@ -16,6 +16,8 @@ public class DropItem : MonoBehaviour
     /// 掉落物品旋转及下坠的速度
     /// </summary>
     public float moveRotateSpeed=1f;
+    // The prefab's speed, which Init raises from on the later levels.
+    private float baseMoveRotateSpeed;
     /// <summary>
     /// 特殊物品（如下坠式的锯齿）接触到地面后，在地面驻留的时间
     /// </summary>
@@ -32,6 +34,11 @@ public class DropItem : MonoBehaviour
     private Vector3 flyTarget;
     //碰到障碍物后爆炸的特效
     GameObject particleObject;
+    void Awake()
+    {
+        baseMoveRotateSpeed = moveRotateSpeed;
+    }
+
     /// <summary>
     /// Items move only while Playing. When the game ends or is not yet set up, the item returns
     /// itself to the pool.
@@ -85,13 +92,9 @@ public class DropItem : MonoBehaviour
         //40关之后，每7关锯齿转速加快0.5%
         if (Global.level> 40)
         {
-            // Applies only on levels 47, 54, 61 and so on. The 0.5% is written back to the field,
-            // so it builds on whatever value this instance already holds. For example, 1 becomes
-            // 1.005.
-            if ((Global.level - 40) % 7 == 0)
-            {
-                moveRotateSpeed += moveRotateSpeed * 0.005f;
-            }
+            // Each full 7 levels past 40 add 0.5% of the prefab's speed: levels 47 to 53 run at
+            // 1.005 times it, 54 to 60 at 1.01 times. A reused item starts again from that speed.
+            moveRotateSpeed = baseMoveRotateSpeed * (1 + (Global.level - 40) / 7 * 0.005f);
         }
         // Missiles start at the drop speed and speed up from there.
         flySpeed = moveRotateSpeed;
@@ -99,7 +102,7 @@ public class DropItem : MonoBehaviour
         if (itemType == ItemType.Missile)
         {
             //导弹的飞行目标点，随机生成
-            UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+            UnityEngine.Random.InitState(Guid.NewGuid().GetHashCode());
             // The missile target lies anywhere across the width inset by 0.5, between a quarter
             // screen below centre and the centre line.
             float targetX = UnityEngine.Random.Range(-Global.screenWidth/2+0.5f, Global.screenWidth/2-0.5f);

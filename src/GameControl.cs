@@ -378,8 +378,8 @@ public class GameControl : MonoBehaviour
     {
         Global.remainCoinNum--;
 
-        // "<= 0" also catches a count pushed below zero. AllCoinsRecycled sets it to 0 and then
-        // calls here, which decrements it first, so it arrives at -1.
+        // "<= 0" also catches a count pushed below zero. AllCoinsRecycled sets it to 1 and then
+        // calls here, which decrements it first, so it arrives at 0.
         if (Global.remainCoinNum <= 0)
         {
             Umeng.GA.FinishLevel("Level-" + Global.level.ToString());
@@ -788,7 +788,8 @@ public class GameControl : MonoBehaviour
         // Only called while Playing. LevelPassDetermine then sets Pause, so this fires once.
         if (Global.coinSpawnCompleted && GameObject.FindGameObjectsWithTag("Coin").Length == 0)
         {
-            Global.remainCoinNum = 0;            
+            // One left, which LevelPassDetermine counts down to 0.
+            Global.remainCoinNum = 1;            
 
             instance.LevelPassDetermine();
             

@@ -22,6 +22,9 @@ public class LoveBar : MonoBehaviour
 
     private void SetValue()
     {
+        // The share of the level's coins already recycled, as a whole percent, as on the
+        // continue screen: 3 recycled of 10 gives 30.
+        lvPercent = (int)((Global.levelCoinNum - Global.remainCoinNum) * 100f / Global.levelCoinNum);
         // The fill width is lvPercent percent of the outer bar. At 50 with a bar 400 wide, the
         // fill is 200. Height is fixed at 30.
         float widthValue = (lvPercent) * (float)loveBar01Rect.sizeDelta.x / 100;

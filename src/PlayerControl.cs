@@ -29,7 +29,7 @@ public class PlayerControl : MonoBehaviour
         player2 = GameObject.Find("Player02/Character");
         player2_Shadow = GameObject.Find("Player02/Character_Shadow");
 
-        Quaternion initSelfRotation = new Quaternion(0, 0, 0, 0);
+        Quaternion initSelfRotation = Quaternion.identity;
         // The heart sits at x=0, at player1's height, which puts it between the two characters.
         lovingHeart = ObjectPool.GetInstance().GetObj("LovingHeart", new Vector3(0, player1.transform.position.y, 0), initSelfRotation);
         lovingHeartPS = lovingHeart.gameObject.GetComponentInChildren<ParticleSystem>();

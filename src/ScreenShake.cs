@@ -23,6 +23,11 @@ public class ScreenShake : MonoBehaviour
     private void Awake()
     {
         selfCamera = GetComponent<Camera>();
+        // The first shake runs with the defaults set on the component, as later ones do.
+        shakeTime = defaultShakeTime;
+        fps = defaultFPS;
+        frameTime = defaultFrameTime;
+        shakeDelta = maxShakeDelta;
     }
 
     // Update is called once per frame

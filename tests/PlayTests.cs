@@ -112,6 +112,7 @@ public class PlayTests : GameTest
         Assert.Equal("3", Text("GamePanel/Love_Bar01/Score_Text"));
         Assert.Equal("3", Text("GamePanel/Love_Bar01/BestScore_Text"));
         Assert.Equal("1", Text("GamePanel/RecycledText"));
+        Assert.Equal(40, Panel("GamePanel/Love_Bar01/Love_Bar02").GetComponent<RectTransform>().sizeDelta.x);
     }
 
     [Fact]

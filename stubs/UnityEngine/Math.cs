@@ -81,6 +81,8 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
+
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
     }
 
     public struct Rect
