@@ -157,23 +157,23 @@ public class DropItem : MonoBehaviour
     void DropFly()
     {
         //朝向随机生成的目标点的方向
-        Vector3 temp = (flyTarget - transform.position).normalized;
+        Vector3 targetDirection = (flyTarget - transform.position).normalized;
         //当前朝向与目标方向的夹角
-        float angle = Vector3.Angle(-transform.up, temp)/20;
+        float angle = Vector3.Angle(-transform.up, targetDirection)/20;
         //方向尚未基本重合，则逐渐转向目标点
         if (angle>0.5f || angle<-0.5f)
         {
             // The missile's nose is -transform.up. Angle is degrees/20 and the Slerp fraction is
             // deltaTime/angle, so at 90 degrees off and 0.02 s it turns 0.02/4.5 ≈ 0.4% of the
             // gap. Within 10 degrees it snaps straight onto the target.
-            transform.up = -Vector3.Slerp(-transform.up, temp, Time.deltaTime / angle).normalized;
+            transform.up = -Vector3.Slerp(-transform.up, targetDirection, Time.deltaTime / angle).normalized;
             // Speed grows by 2 units per second every second, in both branches.
             flySpeed += 2f*Time.deltaTime;
         }
         else//方向基本重合，则直接朝向flyTarget
         {
             flySpeed += 2f*Time.deltaTime;
-            transform.up = -Vector3.Slerp(-transform.up, temp, 1).normalized;
+            transform.up = -Vector3.Slerp(-transform.up, targetDirection, 1).normalized;
         }
         transform.position = transform.position + (-transform.up) * flySpeed * Time.deltaTime;
         //导弹飞出屏幕之后，回收到对象池中

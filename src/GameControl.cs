@@ -38,7 +38,7 @@ public class GameControl : MonoBehaviour
     GameObject receivePanel;
     Text rp_coinText;
     Text rp_levelText;
-    Text rp_bigLeveText;
+    Text rp_bigLevelText;
     Text rp_nextLevelText;
     Text rp_bestScoreText;
     Text rp_scoreText;
@@ -89,7 +89,7 @@ public class GameControl : MonoBehaviour
         receivePanel = gameObject.transform.Find("ReceivePanel").gameObject;
         rp_coinText = gameObject.transform.Find("ReceivePanel/CoinBg_Image/Coin_Text").GetComponent<Text>();
         rp_levelText = gameObject.transform.Find("ReceivePanel/Love_Bar01/Level_Text").GetComponent<Text>();
-        rp_bigLeveText = gameObject.transform.Find("ReceivePanel/BigLevel_Text").GetComponent<Text>();
+        rp_bigLevelText = gameObject.transform.Find("ReceivePanel/BigLevel_Text").GetComponent<Text>();
         rp_nextLevelText = gameObject.transform.Find("ReceivePanel/Love_Bar01/NextLevel_Text").GetComponent<Text>();
         rp_bestScoreText = gameObject.transform.Find("ReceivePanel/Love_Bar01/BestScore_Text").GetComponent<Text>();
         rp_scoreText = gameObject.transform.Find("ReceivePanel/Love_Bar01/Score_Text").GetComponent<Text>();
@@ -157,15 +157,15 @@ public class GameControl : MonoBehaviour
         float aspect = screenWidth * 1.0f / screenHeight;
         // Fixes the visible world width at devWidth whatever the aspect ratio. A 1080x1920 screen
         // has aspect 0.5625, which gives 12.42 / 1.125 = 11.04 as the half height.
-        float camera1Dev = devWidth / (2 * aspect);
+        float fittedSize = devWidth / (2 * aspect);
 
-        return camera1Dev;
+        return fittedSize;
     }
 
 
     void SetCameraSize()
     {
-        float camera1Dev = GetCameraSize();
+        float fittedSize = GetCameraSize();
 
         // Scaling to zero hides the main menu during the zoom while leaving it active.
         mainPanel.transform.localScale = new Vector3(0, 0, 0);
@@ -174,14 +174,14 @@ public class GameControl : MonoBehaviour
         Camera.main.transform.position = camPos1;
         // Eases the orthographic size toward the fitted value a step each frame, so the zoom ends
         // up as a slow approach rather than a jump.
-        Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, camera1Dev, CameraMoveSpeed * Time.deltaTime);
+        Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, fittedSize, CameraMoveSpeed * Time.deltaTime);
 
         // Lerp only ever gets close to the target, so the size snaps once within 0.1. This check
         // is only met when zooming out to a larger size; from a larger size it holds on the first
         // frame and the game starts right away.
-        if (Camera.main.orthographicSize >= (camera1Dev - 0.1f))
+        if (Camera.main.orthographicSize >= (fittedSize - 0.1f))
         {
-            Camera.main.orthographicSize = camera1Dev;
+            Camera.main.orthographicSize = fittedSize;
             // Has to run after the final size is set, because the screen extents it reads depend
             // on orthographicSize.
             GetScreenSize();
@@ -352,9 +352,9 @@ public class GameControl : MonoBehaviour
 
         // Sum of the coins still to be spawned under each type. The shown text is the level total
         // minus this sum.
-        int spawnedCoin = Global.coin01Num + Global.coin02Num + Global.coin03Num + Global.coin04Num + Global.coin05Num;
+        int coinsToSpawn = Global.coin01Num + Global.coin02Num + Global.coin03Num + Global.coin04Num + Global.coin05Num;
 
-        gamePanel.transform.Find("SpawnedText").GetComponent<Text>().text = (Global.levelCoinNum - spawnedCoin).ToString();
+        gamePanel.transform.Find("SpawnedText").GetComponent<Text>().text = (Global.levelCoinNum - coinsToSpawn).ToString();
         gamePanel.transform.Find("RecycledText").GetComponent<Text>().text = (Global.levelCoinNum - Global.remainCoinNum).ToString();
 
         SetCoinScoreText();
@@ -365,7 +365,7 @@ public class GameControl : MonoBehaviour
        
         rp_coinText.text = Global.totalScore.ToString();
         rp_levelText.text = Global.level.ToString();
-        rp_bigLeveText.text = "LEVEL " + Global.level.ToString();
+        rp_bigLevelText.text = "LEVEL " + Global.level.ToString();
         rp_nextLevelText.text = (Global.level + 1).ToString();
         rp_bestScoreText.text = Global.bestScore.ToString();
         rp_scoreText.text = Global.score.ToString();

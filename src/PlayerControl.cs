@@ -41,7 +41,7 @@ public class PlayerControl : MonoBehaviour
         if(Global.gameState==GameState.Playing)
         {
             bool isPressDown = Input.GetMouseButton(0);
-            SetPlayerPostion(isPressDown);
+            SetPlayerPosition(isPressDown);
         }
         // This runs in every game state, so the heart also stops once the game leaves Playing.
         PlayLovingHeart();
@@ -53,7 +53,7 @@ public class PlayerControl : MonoBehaviour
      * 若静止时间达到设定时间后，开始靠近
      *
      * */
-    private void SetPlayerPostion(bool isPressDown)
+    private void SetPlayerPosition(bool isPressDown)
     {
         float oldPos;
         float newPos;
