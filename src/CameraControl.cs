@@ -12,15 +12,9 @@ public class CameraControl : MonoBehaviour
 	// Start is called before the first frame update
 	void Start()
 	{
-		float screenHeight = Screen.height;
-		float screenWidth = Screen.width;
-		float cameraOrthographicSize = GetComponent<Camera>().orthographicSize;
-
 		float screenRatio = Screen.width * 1.0f / Screen.height;
 		// Keeps visible width at 2 * 7.2 * 12.42 / 22.8 ≈ 7.84 units; a 9:16 screen gets size ≈
 		// 6.97.
-		cameraOrthographicSize = cameraSize * 2 * devWidth / devHeight / (2 * screenRatio);
-
-		this.GetComponent<Camera>().orthographicSize = cameraOrthographicSize;
+		this.GetComponent<Camera>().orthographicSize = cameraSize * 2 * devWidth / devHeight / (2 * screenRatio);
 	}
 }

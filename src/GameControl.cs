@@ -149,17 +149,10 @@ public class GameControl : MonoBehaviour
     float GetCameraSize()
     {
 
-        float screenHeight = Screen.height;
-        float screenWidth = Screen.width;
-
-        float camera1 = Camera.main.GetComponent<Camera>().orthographicSize;
-
-        float aspect = screenWidth * 1.0f / screenHeight;
+        float aspect = Screen.width * 1.0f / Screen.height;
         // Fixes the visible world width at devWidth whatever the aspect ratio. A 1080x1920 screen
         // has aspect 0.5625, which gives 12.42 / 1.125 = 11.04 as the half height.
-        float fittedSize = devWidth / (2 * aspect);
-
-        return fittedSize;
+        return devWidth / (2 * aspect);
     }
 
 
@@ -170,8 +163,7 @@ public class GameControl : MonoBehaviour
         // Scaling to zero hides the main menu during the zoom while leaving it active.
         mainPanel.transform.localScale = new Vector3(0, 0, 0);
 
-        Vector3 camPos1 = new Vector3(0f, 0f, -1f);
-        Camera.main.transform.position = camPos1;
+        Camera.main.transform.position = new Vector3(0f, 0f, -1f);
         // Eases the orthographic size toward the fitted value a step each frame, so the zoom ends
         // up as a slow approach rather than a jump.
         Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, fittedSize, CameraMoveSpeed * Time.deltaTime);
