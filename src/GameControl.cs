@@ -340,7 +340,7 @@ public class GameControl : MonoBehaviour
         // Same ratio as the continue screen: recycled coins over the level total. Level 1 has 10
         // coins, so 3 recycled with 7 left fills 0.3 of the bar. A zero levelCoinNum, as before
         // the first InitLevelData, gives NaN here.
-        loveBar02Image.fillAmount = (float)(Global.levelCoinNum - Global.remainCoinNum) / (float)Global.levelCoinNum;
+        loveBar02Image.fillAmount = (float)(Global.levelCoinNum - Global.remainCoinNum) / Global.levelCoinNum;
 
         // Sum of the coins still to be spawned under each type. The shown text is the level total
         // minus this sum.
@@ -362,7 +362,7 @@ public class GameControl : MonoBehaviour
         rp_bestScoreText.text = Global.bestScore.ToString();
         rp_scoreText.text = Global.score.ToString();
 
-        rp_loveBar02Image.fillAmount = (float)(Global.levelCoinNum - Global.remainCoinNum) / (float)Global.levelCoinNum;
+        rp_loveBar02Image.fillAmount = (float)(Global.levelCoinNum - Global.remainCoinNum) / Global.levelCoinNum;
 
     }
 
@@ -811,14 +811,14 @@ public class GameControl : MonoBehaviour
 
             else
             {
-                tipText.GetComponent<Text>().text = "";
+                tipText.text = "";
                 fingerObject.SetActive(false);
             }
 
         }
         else
         {
-            tipText.GetComponent<Text>().text = "";
+            tipText.text = "";
             fingerObject.SetActive(false);
         }
     }

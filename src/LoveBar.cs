@@ -27,7 +27,7 @@ public class LoveBar : MonoBehaviour
         lvPercent = (int)((Global.levelCoinNum - Global.remainCoinNum) * 100f / Global.levelCoinNum);
         // The fill width is lvPercent percent of the outer bar. At 50 with a bar 400 wide, the
         // fill is 200. Height is fixed at 30.
-        float widthValue = (lvPercent) * (float)loveBar01Rect.sizeDelta.x / 100;
+        float widthValue = lvPercent * loveBar01Rect.sizeDelta.x / 100;
         loveBar02Rect.sizeDelta = new Vector2(widthValue, 30);
     }
 

@@ -32,7 +32,7 @@ public class PlayerControl : MonoBehaviour
         Quaternion initSelfRotation = Quaternion.identity;
         // The heart sits at x=0, at player1's height, which puts it between the two characters.
         lovingHeart = ObjectPool.GetInstance().GetObj("LovingHeart", new Vector3(0, player1.transform.position.y, 0), initSelfRotation);
-        lovingHeartPS = lovingHeart.gameObject.GetComponentInChildren<ParticleSystem>();
+        lovingHeartPS = lovingHeart.GetComponentInChildren<ParticleSystem>();
     }
 
     // Update is called once per frame
