@@ -657,9 +657,9 @@ public class GameControl : MonoBehaviour
 
         Global.gameState = GameState.Pause;
 
-        // The player type decides which character to hide. Type 0 is player01 and any other type
-        // is player02.
-        if ((int)player.GetComponentInChildren<Player>().playerType == 0)
+        // The player type decides which character to hide. PLAYER01 is player01 and any other
+        // type is player02.
+        if (player.GetComponentInChildren<Player>().playerType == PlayerType.PLAYER01)
             player01.SetActive(false);
         else
             player02.SetActive(false);

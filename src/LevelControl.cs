@@ -245,7 +245,7 @@ public class LevelControl : MonoBehaviour
 
                 Vector3 pos = new Vector3(posX, posY, 0.0f);
                 Quaternion qua = new Quaternion(0, 0, 0, 0);
-                GameObject goDropItem = ObjectPool.GetInstance().GetObj(Global.items[4], pos, qua);
+                GameObject goDropItem = ObjectPool.GetInstance().GetObj(Global.items[(int)ItemType.Laser], pos, qua);
                 Laser drop = goDropItem.GetComponent<Laser>();
                 drop.Init();
             }
